@@ -307,7 +307,7 @@ namespace Setup {
         }
         private void uninstall()
         {
-            string strPath = @"C:\Program Files\Common Files\Microsoft Shared\web server extensions\12\TEMPLATE\LAYOUTS\";
+            string strPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) + @"\Common Files\Microsoft Shared\web server extensions\12\TEMPLATE\LAYOUTS\";
             //删除Layout里的文件
             string[] arrFile = { "CW_MOSS_InsertImages.aspx", "CW_MOSS_InsertImages.master", 
                     "CW_MOSS_Modules\\InsertImages.js",
@@ -337,7 +337,7 @@ namespace Setup {
 
         private void RecoverSystemPage()
         {
-            string strPath = @"C:\Program Files\Common Files\Microsoft Shared\web server extensions\12\TEMPLATE\LAYOUTS\";
+            string strPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles) + @"\Common Files\Microsoft Shared\web server extensions\12\TEMPLATE\LAYOUTS\";
             //恢复系统原文件
             string strAssetPortalBrowserBakPath = strPath + @"CW_MOSS_Modules\AssetPortalBrowser.aspx_Bak";
             string strDialogMasterBakPath = strPath + @"CW_MOSS_Modules\dialog.master_Bak";

@@ -1,0 +1,1 @@
+<%-- Placeholder for the replacement AssetPortalBrowser.aspx, whose content is not in this project. --%>
