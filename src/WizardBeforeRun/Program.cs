@@ -12,9 +12,11 @@ namespace WizardBeforeRun
         [STAThread]
         static void Main()
         {
-            Application.Idle += delegate { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
+            EventHandler exitWithLastWindow = delegate { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
+            Application.Idle += exitWithLastWindow;
             new Form2().Show();
             Application.Run();
+            Application.Idle -= exitWithLastWindow;
         }
     }
 }
