@@ -71,6 +71,8 @@ public class RemoveWizardTests : IDisposable
         string locked = MakeSite("moss/sites/locked", "CW_MOSS_InsertImage");
         string plain = MakeSite("moss/sites/plain", "Other_Button");
         Toolbar("http://moss/sites/locked").CheckOut();
+        // The addresses typed below are not in the list: under Mono, setting the text to one of the
+        // list's items raises no TextChanged.
         File.WriteAllText(Registry, "http://moss/sites/team|http://moss/sites/hr");
         string lockedXml = File.ReadAllText(locked), plainXml = File.ReadAllText(plain);
         WaitHandle program = StartProgram();

@@ -9,8 +9,8 @@ using System.Windows.Forms;
 /// <summary>Runs windows on one thread of their own and works them the way a user would.</summary>
 static class Ui
 {
-    // Mono's Windows Forms starts a form's timers only on the thread where it first ran, so every
-    // program run of the tests goes to that one thread.
+    // Under Mono, the timers of a form made on a second windows thread of the process never
+    // ticked, so every run of the tests goes to this one thread.
     static readonly BlockingCollection<Action> runs = new BlockingCollection<Action>();
 
     static Ui()
