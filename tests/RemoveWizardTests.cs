@@ -99,7 +99,7 @@ public class RemoveWizardTests : IDisposable
         Button button = (Button)wizard.Controls["button1"];
         Ui.Do(wizard, () => { wizard.Controls["comboBox1"].Text = address; button.PerformClick(); });
         string said = Ui.Answer();
-        while (!Ui.Get(wizard, () => button.Enabled)) Thread.Sleep(50);
+        for (int i = 0; i < 400 && !Ui.Get(wizard, () => button.Enabled); i++) Thread.Sleep(50);
         return said;
     }
 }

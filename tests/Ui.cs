@@ -56,7 +56,7 @@ static class Ui
         Form box = WaitFor("MessageBoxForm");
         string text = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
         Do(box, () => ((Button)box.Controls[0]).PerformClick());
-        while (Application.OpenForms.Cast<Form>().ToArray().Contains(box)) Thread.Sleep(50);
+        for (int i = 0; i < 400 && Application.OpenForms.Cast<Form>().ToArray().Contains(box); i++) Thread.Sleep(50);
         return text;
     }
 }
