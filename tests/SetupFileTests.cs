@@ -43,17 +43,21 @@ public class SetupFileTests : IDisposable
     }
 
     [Fact]
-    public void SetupWritesTheFilesAndBacksUpTheSystemPages()
+    public void SetupWritesTheFilesAndReplacesTheSystemPagesOnlyWhenAsked()
     {
         Assert.Equal("Setup Complete", Run("Setup", false));
         foreach (string file in AddOnFiles) Assert.True(File.Exists(Layouts + file), file);
-        Assert.Equal("SharePoint's dialog.master", File.ReadAllText(Layouts + @"CW_MOSS_Modules\dialog.master_Bak"));
-        Assert.False(File.Exists(Layouts + "dialog.master"));
+        Assert.Equal("SharePoint's dialog.master", File.ReadAllText(Layouts + "dialog.master"));
+        Assert.False(File.Exists(Layouts + @"CW_MOSS_Modules\dialog.master_Bak"));
 
         Assert.Equal("Setup Complete", Run("Setup", true));
         Assert.Equal(Replacement, File.ReadAllBytes(Layouts + "dialog.master"));
         Assert.Equal("SharePoint's dialog.master", File.ReadAllText(Layouts + @"CW_MOSS_Modules\dialog.master_Bak"));
         Assert.Equal("The In Place Insert Image for HTML Editor has been installed in \"http://moss/sites/team\".", Class1.message);
+
+        // Without LAYOUTS, the window says so once and closes.
+        Directory.Delete(Layouts, true);
+        Assert.Equal("Can not find \"" + Layouts + "\"", Run("Setup", true));
     }
 
     [Fact]

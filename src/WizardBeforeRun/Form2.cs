@@ -114,7 +114,7 @@ namespace WizardBeforeRun
 
                     //从文件中读取出字符串
                     byte[] bytes = file.OpenBinary();
-                    string str = System.Text.Encoding.ASCII.GetString(bytes, 0, bytes.Length);
+                    string str = new System.IO.StreamReader(new System.IO.MemoryStream(bytes)).ReadToEnd();
 
                     System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                     doc.LoadXml(str);
@@ -163,10 +163,10 @@ namespace WizardBeforeRun
 
                     string str1 = doc.InnerXml;
                     // Putting a newline after every ">" keeps the saved file readable line by
-                    // line. The file is read and written as ASCII, so any non-ASCII character in
-                    // it becomes "?" after saving.
+                    // line. The file is read as UTF-8 (or as its byte-order mark says) and saved
+                    // as UTF-8.
                     str1 = str1.Replace(">", ">\n");
-                    byte[] bytes1 = System.Text.Encoding.ASCII.GetBytes(str1);
+                    byte[] bytes1 = System.Text.Encoding.UTF8.GetBytes(str1);
 
                     //保存到文档
                     file.SaveBinary(bytes1);
@@ -184,9 +184,10 @@ namespace WizardBeforeRun
                 {
                     MessageBox.Show(exp.Message);
                     state = "return";
-                    if (file != null)
+                    if (checkOut)
                     {
                         file.UndoCheckOut();
+                        checkOut = false;
                     }
                 }
             }

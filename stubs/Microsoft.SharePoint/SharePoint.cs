@@ -1,7 +1,8 @@
 // Stand-in for the SharePoint (MOSS 2007) object model, which this machine lacks: only the members
 // that WizardBeforeRun calls. Each site is a folder under the root that the environment variable
 // SHAREPOINT_SITES names; the address's host and path pick it, and a web's folders and files are
-// the folders and files beneath it. A file's checkout is kept beside it in "<name>.checkout".
+// the folders and files beneath it. A file's checkout is kept beside it in "<name>.checkout", and
+// undoing a checkout that is not there fails.
 using System;
 using System.IO;
 
@@ -127,6 +128,10 @@ namespace Microsoft.SharePoint
 
         public void UndoCheckOut()
         {
+            if (!File.Exists(CheckOutPath))
+            {
+                throw new InvalidOperationException("The file " + Path.GetFileName(path) + " is not checked out.");
+            }
             File.Delete(CheckOutPath);
         }
     }

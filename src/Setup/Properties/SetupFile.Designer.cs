@@ -222,7 +222,10 @@ namespace Setup {
             //安装时检查目录是否存在
             if (!System.IO.Directory.Exists(strPath))
             {
+                timer1.Stop();
                 System.Windows.Forms.MessageBox.Show("Can not find \"" + strPath + "\"");
+                blnClose = true;
+                this.Close();
                 return;
             }
             System.IO.Directory.CreateDirectory(strPath + @"CW_MOSS_Modules");
@@ -235,12 +238,12 @@ namespace Setup {
             System.IO.FileInfo fileAssetPortalBrowser = new System.IO.FileInfo(strAssetPortalBrowserPath);
             System.IO.FileInfo fileDialogMaster = new System.IO.FileInfo(strDialogMasterPath);
             
-            if (!System.IO.File.Exists(strPath + @"CW_MOSS_Modules\AssetPortalBrowser.aspx_Bak"))
+            if (blnIsReplace && !System.IO.File.Exists(strPath + @"CW_MOSS_Modules\AssetPortalBrowser.aspx_Bak"))
             {
                 fileAssetPortalBrowser.MoveTo(strPath + @"CW_MOSS_Modules\AssetPortalBrowser.aspx_Bak");
             }
 
-            if (!System.IO.File.Exists(strPath + @"CW_MOSS_Modules\dialog.master_Bak"))
+            if (blnIsReplace && !System.IO.File.Exists(strPath + @"CW_MOSS_Modules\dialog.master_Bak"))
             {
                 fileDialogMaster.MoveTo(strPath + @"CW_MOSS_Modules\dialog.master_Bak");
             }
