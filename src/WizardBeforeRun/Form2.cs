@@ -243,7 +243,7 @@ namespace WizardBeforeRun
         /// Exceptions are swallowed so that a failed undo of the checkout never blocks closing the
         /// form.
         /// </summary>
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void Form2_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {

@@ -93,7 +93,7 @@ namespace Setup {
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "SetupFile";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.Setup_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Setup_FormClosing);
             this.ResumeLayout(false);
 
@@ -364,7 +364,7 @@ namespace Setup {
             }
         }
 
-        private void Form1_Load(object sender, System.EventArgs e)
+        private void Setup_Load(object sender, System.EventArgs e)
         {
             timer1.Stop();
             string strtext = this.Text;
