@@ -45,7 +45,7 @@ namespace WizardBeforeRun
             {
                 //检查文件是否被签出
                 SPSite site = new SPSite(sitePath);
-                SPWeb web = (SPWeb)site.RootWeb;
+                SPWeb web = site.RootWeb;
                 web.AllowUnsafeUpdates = true;
                 SPFolder folder = web.GetFolder("_catalogs/masterpage/editing menu/");
                 file = folder.Files["RTE2ToolbarExtension.xml"];
@@ -135,7 +135,7 @@ namespace WizardBeforeRun
                             // null, so this throws and the catch below undoes the checkout.
                             // Removing a child while enumerating ChildNodes can also stop the loop
                             // early, so a second matching button may survive this pass.
-                            if (node.Attributes["id"].Value.ToString() == "CW_MOSS_InsertImage")
+                            if (node.Attributes["id"].Value == "CW_MOSS_InsertImage")
                             {
                                 nodeRoot.RemoveChild(node);
                                 blnFindButton = true;

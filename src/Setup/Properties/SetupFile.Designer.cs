@@ -416,7 +416,7 @@ namespace Setup {
             //分别得到各行内容
             string[] str;
             str = strsites.Split('|');
-            if (str.Length != 1 || !(str[0] == ""))
+            if (str.Length != 1 || str[0] != "")
             {
                 bCFG = true;
             }
