@@ -114,10 +114,10 @@ namespace WizardBeforeRun
 
                     //从文件中读取出字符串
                     byte[] bytes = file.OpenBinary();
-                    string str = new System.IO.StreamReader(new System.IO.MemoryStream(bytes)).ReadToEnd();
+                    string strXml = new System.IO.StreamReader(new System.IO.MemoryStream(bytes)).ReadToEnd();
 
                     System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-                    doc.LoadXml(str);
+                    doc.LoadXml(strXml);
 
                     System.Xml.XmlNode nodeRoot = doc.SelectSingleNode("RTE2ToolbarExtensions");
                     System.Xml.XmlElement nodeButton = doc.CreateElement("RTE2ToolbarExtraButton");
@@ -161,15 +161,15 @@ namespace WizardBeforeRun
                         return;
                     }
 
-                    string str1 = doc.InnerXml;
+                    string strNewXml = doc.InnerXml;
                     // Putting a newline after every ">" keeps the saved file readable line by
                     // line. The file is read as UTF-8 (or as its byte-order mark says) and saved
                     // as UTF-8.
-                    str1 = str1.Replace(">", ">\n");
-                    byte[] bytes1 = System.Text.Encoding.UTF8.GetBytes(str1);
+                    strNewXml = strNewXml.Replace(">", ">\n");
+                    byte[] newBytes = System.Text.Encoding.UTF8.GetBytes(strNewXml);
 
                     //保存到文档
-                    file.SaveBinary(bytes1);
+                    file.SaveBinary(newBytes);
 
                     file.CheckIn("");
                     checkOut = false;

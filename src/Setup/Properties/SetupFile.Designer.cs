@@ -273,9 +273,9 @@ namespace Setup {
             {
                 if (i % 2 == 1)//文件路径
                 {
-                    string str = rm.GetString(i.ToString());
-                    if (str == null) break;
-                    strSetupPath = strPath + str;
+                    string strFileName = rm.GetString(i.ToString());
+                    if (strFileName == null) break;
+                    strSetupPath = strPath + strFileName;
                 }
                 else//文件内容
                 {
@@ -292,15 +292,15 @@ namespace Setup {
         {
             using (System.IO.FileStream fs = new System.IO.FileStream(strSetupPath, System.IO.FileMode.Create))
             {
-                int duration = bData.Length;
+                int length = bData.Length;
                 int from = 0;
                 const int PartSize = 1024;
                 int size = PartSize;
-                while (from < duration)
+                while (from < length)
                 {
-                    if (from + PartSize > duration)
+                    if (from + PartSize > length)
                     {
-                        size = duration - from;
+                        size = length - from;
 
                     }
                     fs.Write(bData, from, size);
@@ -414,9 +414,9 @@ namespace Setup {
             }
 
             //分别得到各行内容
-            string[] str;
-            str = strsites.Split('|');
-            if (str.Length != 1 || str[0] != "")
+            string[] sitesInfo;
+            sitesInfo = strsites.Split('|');
+            if (sitesInfo.Length != 1 || sitesInfo[0] != "")
             {
                 bCFG = true;
             }
