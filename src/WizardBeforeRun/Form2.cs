@@ -40,11 +40,10 @@ namespace WizardBeforeRun
 
         private void Configure()
         {
-            string sitePath = strInput;
             try
             {
                 //检查文件是否被签出
-                SPSite site = new SPSite(sitePath);
+                SPSite site = new SPSite(strInput);
                 SPWeb web = site.RootWeb;
                 web.AllowUnsafeUpdates = true;
                 SPFolder folder = web.GetFolder("_catalogs/masterpage/editing menu/");
@@ -224,7 +223,6 @@ namespace WizardBeforeRun
                 Setup.SetupFile frmSetup = new Setup.SetupFile(checkBox1.Checked);
                 System.Resources.ResourceManager rm = new System.Resources.ResourceManager("WizardBeforeRun.Form2", System.Reflection.Assembly.GetExecutingAssembly());
                 frmSetup.Text = rm.GetString("name_Remove");
-                rm = null;
                 frmSetup.site = strInput;
                 frmSetup.Show();
 
@@ -328,8 +326,6 @@ namespace WizardBeforeRun
         /// </summary>
         private void record()
         {
-            string newurl = strInput;
-
             string programsPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles);
             string dirPath = programsPath + "\\";
             string fileNameWithPath = dirPath + @"RegisteredSites.txt";
@@ -361,7 +357,7 @@ namespace WizardBeforeRun
             //分离URL
             foreach (string site in sitesInfo)
             {
-                if (site != newurl)
+                if (site != strInput)
                 {
                     if (strsites != "")
                     {
